@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
-using KSoUnsanBD;
 using Xunit;
 
 namespace KSoUnsanBD.Tests

@@ -21,8 +21,8 @@ namespace KSoUnsanBD
 		/// </summary>
 		private ServiceReference.IKSoUnsanWCF com;
 		/// <summary>
-		/// User-facing text appended to timeout and communication errors in the methods that do not
-		/// reconnect.
+		/// User-facing text appended to most timeout and communication errors that are reported
+		/// rather than retried.
 		/// </summary>
 		string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
@@ -47,10 +47,9 @@ namespace KSoUnsanBD
 		}
 
 		/// <summary>
-		/// A communication error or timeout reconnects, logs in again and retries once. A second
-		/// failure is not caught and reaches the COM caller as the raw WCF exception. The retry can
-		/// apply the same Delta twice if the first attempt reached the server before the reply was
-		/// lost.
+		/// A communication error reconnects, logs in again and retries once. A second failure is
+		/// not caught and reaches the COM caller as the raw WCF exception. A timeout is only
+		/// reported, since the Delta may have reached the server before the reply was lost.
 		/// </summary>
 		public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
 		{
@@ -76,10 +75,7 @@ namespace KSoUnsanBD
 			}
 			catch (System.TimeoutException te)
 			{
-				InicializaServer(); 
-				dbNull = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				if (dbNull == null) return System.DBNull.Value;
-				return dbNull;
+				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + Message);
 			}
 			catch (System.Exception ex)
 			{
@@ -494,9 +490,9 @@ namespace KSoUnsanBD
 			}
 		}
 		/// <summary>
-		/// A communication error or timeout reconnects and retries once. The retry is not guarded,
-		/// so a second failure escapes unwrapped, and a statement that already ran on the server
-		/// may run again.
+		/// A communication error reconnects and retries once. The retry is not guarded, so a second
+		/// failure escapes unwrapped. A timeout is only reported, since the statement may already
+		/// have run on the server.
 		/// </summary>
 		public int EjecutarSQL(object pDataIN, out object pDataOUT, out string   pStError)
 		{
@@ -525,12 +521,7 @@ namespace KSoUnsanBD
 			}
 			catch (System.TimeoutException te)
 			{
-				InicializaServer();
-				object[] mpDataIN = (Object[])pDataIN;
-				object[] mpDataOUT;
-				int res = com.EjecutarSQL(mpDataIN, out mpDataOUT, out pStError);
-				pDataOUT = mpDataOUT;
-				return res;
+				throw new System.Runtime.InteropServices.COMException(te.GetType().FullName + "  " + Message);
 			}
 			catch (System.Exception ex)
 			{
@@ -541,11 +532,12 @@ namespace KSoUnsanBD
 		string g_valueA;
 		string g_valueB;
 		/// <summary>
-		/// These values are kept for InicializaServer. Each call replaces com without closing the
-		/// previous channel.
+		/// These values are kept for InicializaServer. Each call aborts the previous channel, so
+		/// its server session ends, before it replaces com.
 		/// </summary>
 		public void Set_Appserver(string valueA, string valueB) 
 		{
+			if (com != null) ((System.ServiceModel.IClientChannel)com).Abort();
 			g_valueA = valueA;
 			g_valueB = valueB;
 			com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKSoUnsanWCF>(valueA, valueB).Channel;

@@ -3,6 +3,9 @@ using System.Runtime.InteropServices;
 using System.ServiceModel;
 using Xunit;
 
+// Mono's ServiceHost.Open is not safe to run in two classes at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace KSoUnsanBD.Tests
 {
 	/// <summary>
@@ -139,13 +142,17 @@ namespace KSoUnsanBD.Tests
 		}
 
 		[Fact]
-		public void Without_the_server_a_call_that_does_not_reconnect_reports_inactivity()
+		public void Without_the_server_a_timeout_reports_inactivity_and_sends_nothing_again()
 		{
 			ServiceHost host = AppServer.KSoUnsanService.Open(Port);
-			KSoUnsan kso = HostFixture.Connect(Port);
-			object dataOut;
+			KSoUnsan kso = HostFixture.Connect(Port), update = HostFixture.Connect(Port), statement = HostFixture.Connect(Port);
+			object dataOut, owner = null;
+			int errors;
+			string error;
 			host.Close();
 			Assert.EndsWith("El tiempo de inactividad ha sido superado, por favor ingrese nuevamente", Assert.Throws<COMException>(() => kso.Generic(new object[] { "x" }, out dataOut)).Message);
+			Assert.EndsWith("El tiempo de inactividad ha sido superado, por favor ingrese nuevamente", Assert.Throws<COMException>(() => update.AS_ApplyUpdates("Reconexion", "despues", 0, out errors, ref owner)).Message);
+			Assert.EndsWith("El tiempo de inactividad ha sido superado, por favor ingrese nuevamente", Assert.Throws<COMException>(() => statement.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error)).Message);
 		}
 	}
 }

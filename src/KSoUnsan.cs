@@ -53,14 +53,14 @@ namespace KSoUnsanBD
 		/// </summary>
 		public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
 		{
-			object dbNull;
+			object result;
 			try
 			{
-				dbNull = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 				// A null result is returned as DBNull so the COM caller receives a variant it can
 				// test, not an empty reference.
-				if (dbNull == null) return System.DBNull.Value;
-				return dbNull;
+				if (result == null) return System.DBNull.Value;
+				return result;
 			}
 			catch (System.ServiceModel.FaultException fe)
 			{
@@ -69,9 +69,9 @@ namespace KSoUnsanBD
 			catch (System.ServiceModel.CommunicationException ce)
 			{ 
 				InicializaServer();
-				dbNull = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				if (dbNull == null) return System.DBNull.Value;
-				return dbNull;
+				result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				if (result == null) return System.DBNull.Value;
+				return result;
 			}
 			catch (System.TimeoutException te)
 			{
@@ -104,14 +104,14 @@ namespace KSoUnsanBD
 				nParams = new object[1];
 				nParams[0] = Params;
 			}
-			object dbNull;
+			object result;
 			try
 			{
-				dbNull = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref nParams, ref OwnerData);
+				result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref nParams, ref OwnerData);
 				// The caller's Params is replaced with an empty string after a successful call.
 				// Any values the service writes back into nParams are not copied to the caller.
 				Params = "";
-				return dbNull;
+				return result;
 			}
 			catch (System.ServiceModel.FaultException fe)
 			{
@@ -120,16 +120,16 @@ namespace KSoUnsanBD
 			catch (System.ServiceModel.CommunicationException ce)
 			{
 				InicializaServer();
-				dbNull = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref nParams, ref OwnerData);
+				result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref nParams, ref OwnerData);
 				Params = "";
-				return dbNull;
+				return result;
 			}
 			catch (System.TimeoutException te)
 			{
 				InicializaServer();
-				dbNull = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref nParams, ref OwnerData);
+				result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref nParams, ref OwnerData);
 				Params = "";
-				return dbNull;
+				return result;
 			}
 			catch (System.Exception ex)
 			{

@@ -36,7 +36,7 @@ namespace KSoUnsanBD
 		/// </summary>
 		private void InicializaServer()
 		{
-			Set_Appserver(g_valueA, g_valueB);
+			Set_Appserver(g_server, g_service);
 			// This goes through the public ProgramLogin, so g_data_in is reassigned to itself. A
 			// communication error or timeout here returns 0, not 1, so the caller goes on to retry
 			// on a channel that never logged in.
@@ -529,17 +529,18 @@ namespace KSoUnsanBD
 			}
 		}
 
-		string g_valueA;
-		string g_valueB;
+		string g_server;
+		string g_service;
 		/// <summary>
-		/// These values are kept for InicializaServer. Each call aborts the previous channel, so
-		/// its server session ends, before it replaces com.
+		/// valueA, the server's host and port, and valueB, the service's path, are kept for
+		/// InicializaServer. Each call aborts the previous channel, so its server session ends,
+		/// before it replaces com.
 		/// </summary>
 		public void Set_Appserver(string valueA, string valueB) 
 		{
 			if (com != null) ((System.ServiceModel.IClientChannel)com).Abort();
-			g_valueA = valueA;
-			g_valueB = valueB;
+			g_server = valueA;
+			g_service = valueB;
 			com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKSoUnsanWCF>(valueA, valueB).Channel;
 			
 

@@ -93,9 +93,7 @@ namespace KSoUnsanBD
 			if (CommandText == null) CommandText = "";
 			if (Params is System.DBNull) Params = "";
 			object[] nParams;
-			// The DBNull test is always true once Params is an object[]. Only the array check
-			// decides the branch.
-			if (Params is object[] && (!(Params is System.DBNull)))
+			if (Params is object[])
 			{
 				nParams = (object[])Params;
 			}

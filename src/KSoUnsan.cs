@@ -442,8 +442,7 @@ namespace KSoUnsanBD
 			try
 			{
 				object[] mpDataIN = (Object[])pDataIN;
-				int		 res  = com.GenerarRMT(mpDataIN);
-				return res;
+				return com.GenerarRMT(mpDataIN);
 			}
 			catch (System.ServiceModel.FaultException fe)
 			{

@@ -149,10 +149,11 @@ namespace KSoUnsanBD.Tests
 			object dataOut, owner = null;
 			int errors;
 			string error;
+			const string inactivity = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 			host.Close();
-			Assert.EndsWith("El tiempo de inactividad ha sido superado, por favor ingrese nuevamente", Assert.Throws<COMException>(() => kso.Generic(new object[] { "x" }, out dataOut)).Message);
-			Assert.EndsWith("El tiempo de inactividad ha sido superado, por favor ingrese nuevamente", Assert.Throws<COMException>(() => update.AS_ApplyUpdates("Reconexion", "despues", 0, out errors, ref owner)).Message);
-			Assert.EndsWith("El tiempo de inactividad ha sido superado, por favor ingrese nuevamente", Assert.Throws<COMException>(() => statement.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error)).Message);
+			Assert.EndsWith(inactivity, Assert.Throws<COMException>(() => kso.Generic(new object[] { "x" }, out dataOut)).Message);
+			Assert.EndsWith(inactivity, Assert.Throws<COMException>(() => update.AS_ApplyUpdates("Reconexion", "despues", 0, out errors, ref owner)).Message);
+			Assert.EndsWith(inactivity, Assert.Throws<COMException>(() => statement.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error)).Message);
 		}
 	}
 }
